@@ -53,7 +53,7 @@ INSERT INTO respuestas (idp, texto, karma) VALUES
 (18, 'I will be there!', 10), (18, 'I hate singing.', -10),
 (19, 'You look great!', 5), (19, 'It is too pink.', -5),
 (20, 'Congratulations!', 5), (20, 'Lucky win.', -5),
-(21, 'We can plant it again.', 5), (21, 'Oh well.', -5),
+(21, 'We can plant it again.', 10), (21, 'Oh well.', -10),
 (22, 'I am on my way.', 5), (22, 'Not today.', -5),
 (23, 'Get well soon!', 5), (23, 'Be careful next time.', -5),
 (24, 'Every day!', 5), (24, 'We will see.', -5),
