@@ -13,7 +13,7 @@ public class CambiarMenuses : MonoBehaviour {
 
     public Text answ2;
 
-    private GameLogic basura;
+    private GameLogic logic;
     public GameObject panelmsg;
 
     public GameObject panelgaleria;
@@ -36,7 +36,7 @@ public class CambiarMenuses : MonoBehaviour {
     public bool responding;
 
     /// <summary>
-    /// Row of the current question in basura.matrix, range 0 to 3; wraps to 0 after the fourth
+    /// Row of the current question in logic.matrix, range 0 to 3; wraps to 0 after the fourth
     /// reply so a new day starts at row 0.
     /// </summary>
     public int arrayindex;
@@ -52,7 +52,7 @@ public class CambiarMenuses : MonoBehaviour {
         arrayindex = 0;
         responding = false;
         nextfoto = 0;
-        basura = GameObject.Find("GameLogic").GetComponent<GameLogic>();
+        logic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
         sound = GameObject.Find("GameLogic").GetComponent<AudioSource>();
     }
 
@@ -97,18 +97,18 @@ public class CambiarMenuses : MonoBehaviour {
         panelgaleria.SetActive(false);
         // The responding and panel checks stop a second click from consuming another pending
         // message before the current one is answered.
-        if (!responding && basura.pending > 0 && !panelmsg.activeSelf)
+        if (!responding && logic.pending > 0 && !panelmsg.activeSelf)
         {
             responding = true;
             panelmsg.SetActive(true);
-            basura.pending--;
-            if (basura.pending == 0)
-                basura.red_circle_pending.gameObject.SetActive(false);
-            pregunta.text = basura.matrix[arrayindex, 1];
-            Debug.Log(basura.matrix[arrayindex, 4]);
+            logic.pending--;
+            if (logic.pending == 0)
+                logic.red_circle_pending.gameObject.SetActive(false);
+            pregunta.text = logic.matrix[arrayindex, 1];
+            Debug.Log(logic.matrix[arrayindex, 4]);
             // Matrix column 4 holds "-1" when the message carries no photo.
-            if(basura.matrix[arrayindex, 4] != "-1")
-                readfoto(basura.matrix[arrayindex, 4]);
+            if(logic.matrix[arrayindex, 4] != "-1")
+                readfoto(logic.matrix[arrayindex, 4]);
 
             /****COSAS DE CONECTE********/
             string connectionString = "URI=file:" + Application.dataPath + "/database.db";
@@ -122,7 +122,7 @@ public class CambiarMenuses : MonoBehaviour {
             IDbDataParameter idpParam = command.CreateParameter();
             idpParam.ParameterName = "@idp";
             // Column 0 is the question id; replies are looked up by it.
-            idpParam.Value = int.Parse(basura.matrix[arrayindex, 0]);
+            idpParam.Value = int.Parse(logic.matrix[arrayindex, 0]);
             command.Parameters.Add(idpParam);
             IDataReader reader = command.ExecuteReader();
 
@@ -136,7 +136,7 @@ public class CambiarMenuses : MonoBehaviour {
             answ2.text = reader.GetString(2);
             karma2 = reader.GetInt32(3);
 
-            if (basura.matrix[arrayindex, 3] == "Sonichu")
+            if (logic.matrix[arrayindex, 3] == "Sonichu")
             {
                 image_avatar.sprite = sonichuavatar;
                 text_avatar.text = "Sonichu";
@@ -170,21 +170,21 @@ public class CambiarMenuses : MonoBehaviour {
     /// </summary>
     public void answer(int i)
     {
-        string target = basura.matrix[arrayindex, 3];
+        string target = logic.matrix[arrayindex, 3];
         sound.Play();
         if (i == 0)
         {
             if(target == "Sonichu")
-                basura.skarma += karma1;
+                logic.skarma += karma1;
             else
-                basura.rkarma += karma1;
+                logic.rkarma += karma1;
         }
         else
         {
             if(target == "Sonichu")
-                basura.skarma += karma2;
+                logic.skarma += karma2;
             else
-                basura.rkarma += karma2;
+                logic.rkarma += karma2;
         }
         panelmsg.SetActive(false);
         responding = false;
