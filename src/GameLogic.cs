@@ -30,7 +30,7 @@ public class GameLogic : MonoBehaviour
     void Start()
     {
         script = GameObject.Find("GameLogic").GetComponent<CambiarMenuses>();
-        // Four rows per day, five columns: id, text, column 2, sender, photo number.
+        // Four rows per day, five columns: id, text, day, sender, photo number.
         matrix = new string[4, 5];
         dia = 1;
         diatexto.text = dia.ToString();
